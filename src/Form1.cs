@@ -494,10 +494,17 @@ namespace AlvaTor
                             break;
                         case '1':
                             // Trailing packets with no data are trimmed so that the loop in
-                            // SEQ_EXE stops at the last written one.
-                            while (wt_packet[(wt_packet_cnt - 1) * 261] != WT_FLASH[0])
+                            // SEQ_EXE stops at the last written one. With no data record in the
+                            // flash window there is nothing to write, and the file is corrupt.
+                            while (wt_packet_cnt > 0 && wt_packet[(wt_packet_cnt - 1) * 261] != WT_FLASH[0])
                             {
                                 wt_packet_cnt--;
+                            }
+                            if (wt_packet_cnt == 0)
+                            {
+                                MessageBox.Show("SEQ: HEXファイルのデータが破損しています。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                                error = true;
+                                return;
                             }
                             using (var fs_wt = new FileStream(Path.Combine(data_path, "wt_packet.bin"), FileMode.Create))
                             {

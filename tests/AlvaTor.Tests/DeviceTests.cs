@@ -81,10 +81,13 @@ namespace AlvaTor.Tests
             }
         }
 
-        [Fact]
-        public void SendStopsAtASeqHexWithNoEndRecord()
+        // SEQ.hex with no end record, and SEQ.hex with only an end record and so nothing to write.
+        [Theory]
+        [InlineData(0, 5)]
+        [InlineData(5, 1)]
+        public void SendStopsAtASeqHexWithNoEndRecordOrNoData(int skip, int take)
         {
-            using (var folder = new UpdateFolder(SeqHex.Take(SeqHex.Length - 1).ToArray()))
+            using (var folder = new UpdateFolder(SeqHex.Skip(skip).Take(take).ToArray()))
             using (new Device(folder.Path))
             {
                 var messages = User.Run(new Form1(), folder.Path, "btn_connect1", "btn_dir", "btn_exe");
