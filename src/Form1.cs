@@ -396,8 +396,8 @@ namespace AlvaTor
             int addr_base = 0;
             int addr_upper = 0;
             int addr_full;
-            int bptr;
             int byte_cnt;
+            int packet_idx;
             int packet_shift;
 
             label_progress.Text = "SEQ: データを変換しています。";
@@ -441,7 +441,7 @@ namespace AlvaTor
                     switch (hexdata[i + 8])
                     {
                         case '0':
-                            bptr = Convert.ToByte(hexdata.Substring(i + 1, 2), 16);
+                            byte_cnt = Convert.ToByte(hexdata.Substring(i + 1, 2), 16);
                             addr_base = Convert.ToInt32(hexdata.Substring(i + 3, 4), 16);
                             // The hex file holds byte addresses, and halving them gives the flash
                             // address that start_addr and end_addr use. For example, upper 0x0000
@@ -451,40 +451,40 @@ namespace AlvaTor
                             {
                                 // Each packet covers 128 flash addresses, which is 256 data bytes.
                                 // Flash address 0x1080 falls in packet (0x1080 - 0x1000) >> 7 = 1.
-                                byte_cnt = (addr_full - start_addr) >> 7;
+                                packet_idx = (addr_full - start_addr) >> 7;
                                 // This is the byte offset of the record inside the packet's
                                 // 256-byte data area. It holds only while the packet's byte range
                                 // starts on a 256-byte boundary.
-                                packet_shift = (addr_base & 0x00FF);
+                                packet_shift = addr_base & 0x00FF;
 
-                                wt_packet[byte_cnt * 261] = WT_FLASH[0];
-                                wt_packet[byte_cnt * 261 + 1] = 0x01;
+                                wt_packet[packet_idx * 261] = WT_FLASH[0];
+                                wt_packet[packet_idx * 261 + 1] = 0x01;
                                 // Packet start addresses are multiples of 128, so the low address
                                 // byte is only ever 0x00 or 0x80.
-                                wt_packet[byte_cnt * 261 + 2] = (byte)(addr_full & 0x0080);
-                                wt_packet[byte_cnt * 261 + 3] = (byte)((addr_full & 0xFF00) >> 8);
-                                wt_packet[byte_cnt * 261 + 4] = (byte)(addr_full >> 16);
+                                wt_packet[packet_idx * 261 + 2] = (byte)(addr_full & 0x0080);
+                                wt_packet[packet_idx * 261 + 3] = (byte)((addr_full & 0xFF00) >> 8);
+                                wt_packet[packet_idx * 261 + 4] = (byte)(addr_full >> 16);
 
-                                for (int j = 0; j < bptr; j++)
+                                for (int j = 0; j < byte_cnt; j++)
                                 {
                                     // Data bytes begin after the 5-byte header: command, 0x01,
                                     // then a 3-byte little-endian address.
-                                    if (j + (addr_base & 0x00FF) < 256) wt_packet[byte_cnt * 261 + 5 + j + packet_shift] = Convert.ToByte(hexdata.Substring(i + 9 + (j * 2), 2), 16);
+                                    if (j + packet_shift < 256) wt_packet[packet_idx * 261 + 5 + j + packet_shift] = Convert.ToByte(hexdata.Substring(i + 9 + (j * 2), 2), 16);
                                     else
                                     {
                                         // A record that runs past the end of this packet's 256
                                         // bytes spills into the next packet, which gets its own
                                         // header at address + 128.
-                                        wt_packet[(byte_cnt + 1) * 261] = WT_FLASH[0];
-                                        wt_packet[(byte_cnt + 1) * 261 + 1] = 0x01;
-                                        wt_packet[(byte_cnt + 1) * 261 + 2] = (byte)((addr_full+128) & 0x0080);
-                                        wt_packet[(byte_cnt + 1) * 261 + 3] = (byte)(((addr_full+128) & 0xFF00) >> 8);
-                                        wt_packet[(byte_cnt + 1) * 261 + 4] = (byte)((addr_full+128) >> 16);
-                                        // This is the next packet's data area. byte_cnt*261 + 10 +
-                                        // j + shift equals (byte_cnt+1)*261 + 5 + (j + shift -
-                                        // 256). So with j + shift = 260, the byte lands at offset
-                                        // 4 of the next packet.
-                                        wt_packet[byte_cnt * 261 + 5 + j + packet_shift + 5] = Convert.ToByte(hexdata.Substring(i + 9 +  (j * 2), 2), 16);
+                                        wt_packet[(packet_idx + 1) * 261] = WT_FLASH[0];
+                                        wt_packet[(packet_idx + 1) * 261 + 1] = 0x01;
+                                        wt_packet[(packet_idx + 1) * 261 + 2] = (byte)((addr_full+128) & 0x0080);
+                                        wt_packet[(packet_idx + 1) * 261 + 3] = (byte)(((addr_full+128) & 0xFF00) >> 8);
+                                        wt_packet[(packet_idx + 1) * 261 + 4] = (byte)((addr_full+128) >> 16);
+                                        // This is the next packet's data area. packet_idx*261 +
+                                        // 10 + j + shift equals (packet_idx+1)*261 + 5 + (j +
+                                        // shift - 256). So with j + shift = 260, the byte lands at
+                                        // offset 4 of the next packet.
+                                        wt_packet[packet_idx * 261 + 5 + j + packet_shift + 5] = Convert.ToByte(hexdata.Substring(i + 9 + (j * 2), 2), 16);
                                     }
                                 }
                             }
