@@ -542,14 +542,12 @@ namespace AlvaTor
             string mc_boot_path = "MC_dsp_Boot.ldr";
             string mc_app_path = "MC_dsp.ldr";
 
-            FolderBrowserDialog fbd = folderBrowserDialog1;
-
-            DialogResult result = fbd.ShowDialog();
+            DialogResult result = folderBrowserDialog1.ShowDialog();
 
             if (result == DialogResult.OK)
             {
-                textBox_dir.Text = fbd.SelectedPath;
-                data_path = fbd.SelectedPath;
+                textBox_dir.Text = folderBrowserDialog1.SelectedPath;
+                data_path = folderBrowserDialog1.SelectedPath;
                 try
                 {
                     hexdata = File.ReadAllText(Path.Combine(data_path, seq_path));
