@@ -42,7 +42,7 @@ namespace AlvaTor
         private void btn_connect1_click(object sender, EventArgs e)
         {
             PortsTable = new Dictionary<string, string>();
-            ManagementClass registry = new ManagementClass("Win32_SerialPort");
+            ManagementClass serialPortClass = new ManagementClass("Win32_SerialPort");
 
             const string SiliconLabs = "Silicon Labs Quad CP210";
 
@@ -53,7 +53,7 @@ namespace AlvaTor
             if (serialPort2.IsOpen) serialPort2.Close();
             if (serialPort3.IsOpen) serialPort3.Close();
 
-            foreach (ManagementObject queryObj in registry.GetInstances())
+            foreach (ManagementObject queryObj in serialPortClass.GetInstances())
             {
 
                 PortsTable.Add((string)queryObj.GetPropertyValue("Caption"),
@@ -66,16 +66,16 @@ namespace AlvaTor
                 {
                     // The three channels of the quad adapter are told apart by caption: Interface
                     // 2 goes to the flash controller, Interface 0 to FM, Interface 1 to MC.
-                    if ((kvp.Key).Contains(SiliconLabs) && (kvp.Key).Contains("Interface 2"))
+                    if (kvp.Key.Contains(SiliconLabs) && kvp.Key.Contains("Interface 2"))
                     {
                         serialPort1.PortName = kvp.Value;
                     }
-                    if ((kvp.Key).Contains(SiliconLabs) && (kvp.Key).Contains("Interface 0"))
+                    if (kvp.Key.Contains(SiliconLabs) && kvp.Key.Contains("Interface 0"))
                     {
                         serialPort2.PortName = kvp.Value;
                     }
 
-                    if ((kvp.Key).Contains(SiliconLabs) && (kvp.Key).Contains("Interface 1"))
+                    if (kvp.Key.Contains(SiliconLabs) && kvp.Key.Contains("Interface 1"))
                     {
                         serialPort3.PortName = kvp.Value;
                     }
