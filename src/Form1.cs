@@ -116,7 +116,7 @@ namespace AlvaTor
             serialPort1.Write(STX, 0, 1);
             serialPort1.Write(STX, 0, 1);
             checksum[0] = 0x00;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < er_packet.Length; i++)
             {
                 if ((er_packet[i] == STX[0]) || (er_packet[i] == ETX[0]) || (er_packet[i] == DLE[0])) serialPort1.Write(DLE, 0, 1);
                 checksum[0] += er_packet[i];
@@ -173,7 +173,7 @@ namespace AlvaTor
                     // still sums the unescaped bytes.
                     if ((wt_packet[packet_idx * 261 + i] == STX[0]) || (wt_packet[packet_idx * 261 + i] == ETX[0]) || (wt_packet[packet_idx * 261 + i] == DLE[0])) serialPort1.Write(DLE, 0, 1);
                     checksum[0] += wt_packet[packet_idx * 261 + i];
-                    serialPort1.Write(wt_packet, (packet_idx * 261 + i), 1);
+                    serialPort1.Write(wt_packet, packet_idx * 261 + i, 1);
                 }
                 // Two's complement of the byte sum, so that payload plus checksum adds to zero mod
                 // 256. For the lone VERIFY_OK byte 0x08 this gives 0xF8, which is why the expected
@@ -421,7 +421,7 @@ namespace AlvaTor
 
             // Every byte starts at 0xFF, so unwritten data stays 0xFF and unused packets can be
             // recognised by their command byte.
-            wt_packet = new byte[(wt_packet_cnt * 261)];
+            wt_packet = new byte[wt_packet_cnt * 261];
 
             for(int j=0;j< wt_packet_cnt; j++)
             {
